@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+using System.Windows.Resources;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Shell;
+using SystemView.Phone.Controls;
+using SystemView.Phone.Controls.Animations;
+using SystemView;
+
+
+namespace SystemView {
+    public partial class StoragePage : SystemView.Phone.Controls.AnimatedBasePage {
+        
+        internal System.Windows.Controls.Grid LayoutRoot;
+        
+        internal System.Windows.Controls.StackPanel TitlePanel;
+        
+        internal System.Windows.Controls.TextBlock ApplicationTitle;
+        
+        internal System.Windows.Controls.TextBlock PageTitle;
+        
+        internal System.Windows.Controls.StackPanel StorageStackPanel;
+        
+        internal System.Windows.Controls.ListBox StorageListBox;
+        
+        /// <summary>
+        /// This flag makes InitializeComponent run once; later calls return early and do not look
+        /// the fields up again. FindName gives null for a name missing from Storage.xaml, which
+        /// leaves that field null.
+        /// </summary>
+        private bool _contentLoaded;
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            System.Windows.Application.LoadComponent(this, new System.Uri("/SystemView;component/SubPages/Storage.xaml", System.UriKind.Relative));
+            this.LayoutRoot = ((System.Windows.Controls.Grid)(this.FindName("LayoutRoot")));
+            this.TitlePanel = ((System.Windows.Controls.StackPanel)(this.FindName("TitlePanel")));
+            this.ApplicationTitle = ((System.Windows.Controls.TextBlock)(this.FindName("ApplicationTitle")));
+            this.PageTitle = ((System.Windows.Controls.TextBlock)(this.FindName("PageTitle")));
+            this.StorageStackPanel = ((System.Windows.Controls.StackPanel)(this.FindName("StorageStackPanel")));
+            this.StorageListBox = ((System.Windows.Controls.ListBox)(this.FindName("StorageListBox")));
+        }
+    }
+}
