@@ -3,7 +3,6 @@ using Microsoft.Phone.Net.NetworkInformation;
 using Microsoft.Phone.Shell;
 using SystemView.Extensions;
 using System.IO.IsolatedStorage;
-using Microsoft.Phone.Scheduler;
 using System.Windows;
 using System.Windows.Navigation;
 using System.Threading;

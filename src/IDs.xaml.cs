@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
@@ -11,7 +10,6 @@ using System.IO.IsolatedStorage;
 using Microsoft.Phone.Net.NetworkInformation;
 using SystemView.Extensions;
 using System.Xml.Serialization;
-using SystemView.Cysatra;
 using SystemView.Phone.Controls;
 
 namespace SystemView

@@ -1,5 +1,3 @@
-using Microsoft.Devices;
-using Microsoft.Phone.Tasks;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -13,6 +13,7 @@ using Microsoft.Devices.Radio;
 using Microsoft.Devices.Sensors;
 using Microsoft.Phone.Info;
 using Microsoft.Phone.Net.NetworkInformation;
+using NetworkInterfaceType = Microsoft.Phone.Net.NetworkInformation.NetworkInterfaceType;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework.Media;
 using System.Windows.Threading;

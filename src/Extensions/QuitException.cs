@@ -3,7 +3,6 @@ using System.Windows;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Info;
 using Microsoft.Phone.Shell;
-using SystemView.Settings;
 using System.Windows.Controls;
 
 namespace SystemView.Extensions
