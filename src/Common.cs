@@ -19,29 +19,15 @@ namespace SystemView
     /// </summary>
     public static class Common
     {
-        /// <summary>
-        /// File in the isolated store that keeps the favourites, one item name a line.
-        /// </summary>
+        // The app's own files in the isolated store: the favourites (one name a line),
+        // SystemInfoData's hardware spec cache and IsolatedStorageSettings' values.
         private const string FavoriteFile = "Favorite.data";
-
-        /// <summary>
-        /// SystemInfoData's cache of the hardware spec.
-        /// </summary>
         private const string HardwareFile = "Hardware.data";
-
-        /// <summary>
-        /// The file in which IsolatedStorageSettings keeps its values.
-        /// </summary>
         private const string ApplicationSettingsFile = "__ApplicationSettings";
 
-        /// <summary>
-        /// IsolatedStorageSettings key of the magic frame ad reminder.
-        /// </summary>
         private const string MagicFrameInfo = "MagicFrameInfo";
 
-        /// <summary>
-        /// Zoom level of the area map; the same as the z=14 of SystemInfoData.GPSLocationMapLink.
-        /// </summary>
+        // The same zoom as the z=14 of SystemInfoData.GPSLocationMapLink.
         private const double MapZoomLevel = 14;
 
         private const string StarOnImage = "/Images/star.on.png";

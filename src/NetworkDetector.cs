@@ -12,9 +12,6 @@ namespace SystemView
     {
         private static readonly NetworkDetector instance = new NetworkDetector();
 
-        /// <summary>
-        /// The single detector of the app.
-        /// </summary>
         public static NetworkDetector Instance
         {
             get { return instance; }
@@ -36,20 +33,13 @@ namespace SystemView
         /// </summary>
         public void SetNetworkPolling(int hours, int minutes, int seconds)
         {
-            TimeSpan period = new TimeSpan(hours, minutes, seconds);
             lock (stateLock)
             {
-                if (pollingTimer != null)
-                {
-                    pollingTimer.Dispose();
-                }
-                pollingTimer = new Timer(pollNetworkType, null, TimeSpan.Zero, period);
+                DisableNetworkPolling();
+                pollingTimer = new Timer(pollNetworkType, null, TimeSpan.Zero, new TimeSpan(hours, minutes, seconds));
             }
         }
 
-        /// <summary>
-        /// Stops the polling; the last answer is kept.
-        /// </summary>
         public void DisableNetworkPolling()
         {
             lock (stateLock)
@@ -63,19 +53,13 @@ namespace SystemView
         }
 
         /// <summary>
-        /// Gets the last network type the phone answered. Before the first answer the phone is
+        /// Gets the last network type the phone answered; before the first answer the phone is
         /// asked here, on the caller's thread.
         /// </summary>
         public NetworkInterfaceType GetCurrentNetworkType()
         {
             lock (stateLock)
             {
-                // The first request may still be waiting for the phone: its answer is awaited
-                // rather than asking a second time.
-                while (!currentNetworkType.HasValue && requestStatus == NetworkTypeRequestStatus.Started)
-                {
-                    Monitor.Wait(stateLock);
-                }
                 if (currentNetworkType.HasValue)
                 {
                     return currentNetworkType.Value;
@@ -86,40 +70,28 @@ namespace SystemView
 
         private void pollNetworkType(object state)
         {
+            // A request the phone has not answered yet is not stacked with another one.
+            lock (stateLock)
+            {
+                if (requestStatus == NetworkTypeRequestStatus.Started)
+                {
+                    return;
+                }
+            }
             requestNetworkType();
         }
 
-        /// <summary>
-        /// Asks the phone and keeps the answer. The lock is not held while asking, so a blocked
-        /// request does not hold up the readers of the last answer.
-        /// </summary>
         private NetworkInterfaceType requestNetworkType()
         {
             lock (stateLock)
             {
                 requestStatus = NetworkTypeRequestStatus.Started;
             }
-
-            bool answered = false;
-            NetworkInterfaceType networkType = default(NetworkInterfaceType);
-            try
+            NetworkInterfaceType networkType = Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType;
+            lock (stateLock)
             {
-                networkType = Microsoft.Phone.Net.NetworkInformation.NetworkInterface.NetworkInterfaceType;
-                answered = true;
-            }
-            finally
-            {
-                lock (stateLock)
-                {
-                    if (answered)
-                    {
-                        currentNetworkType = networkType;
-                    }
-                    // A failed request leaves the status as it was before any answer, so no
-                    // reader waits for it.
-                    requestStatus = currentNetworkType.HasValue ? NetworkTypeRequestStatus.Ended : NetworkTypeRequestStatus.Default;
-                    Monitor.PulseAll(stateLock);
-                }
+                currentNetworkType = networkType;
+                requestStatus = NetworkTypeRequestStatus.Ended;
             }
             return networkType;
         }

@@ -1002,12 +1002,9 @@ namespace SystemView
 
         void watcher_StatusChanged(object sender, GeoPositionStatusChangedEventArgs e)
         {
-            // The status messages here are attached to different enum values than their wording
-            // suggests. The flag and the cache are what drive the UI, so keep the mapping in sync
-            // with the Visibility getters.
             switch (e.Status)
             {
-                case GeoPositionStatus.Ready:
+                case GeoPositionStatus.Disabled:
                     // Check to see whether the user has disabled the Location Service.
                     if (this.watcher.Permission == GeoPositionPermission.Denied)
                     {
@@ -1021,16 +1018,16 @@ namespace SystemView
                     this.LocationDataEnabled = false;
                     break;
 
-                case GeoPositionStatus.NoData:
+                case GeoPositionStatus.Initializing:
                     this.LocationServiceStatus = "The Location Service is initializing.";
                     break;
 
-                case GeoPositionStatus.Disabled:
+                case GeoPositionStatus.NoData:
                     this.LocationServiceStatus = "Service is on, but cannot get location data.";
                     this.LocationDataEnabled = false;
                     break;
 
-                case GeoPositionStatus.Initializing:
+                case GeoPositionStatus.Ready:
                     this.LocationDataEnabled = true;
                     // This case marks data as live, caches the current location and starts the
                     // address lookup.

@@ -95,13 +95,20 @@ namespace PhoneHost
             return Settle();
         }
 
-        /// <summary>Closes the app: its Closing handler runs and the settings are saved.</summary>
+        /// <summary>Closes the app, also when an exception it let through ended it: its Closing handler runs and the settings are saved.</summary>
         public string Close()
         {
             if (Running)
             {
-                dispatcher.Run(() => PhoneApplicationService.Current.RaiseClosing());
                 Running = false;
+                try
+                {
+                    PhoneApplicationService.Current.RaiseClosing();
+                }
+                catch (Exception ex)
+                {
+                    Say("closing failed: " + ex.Message);
+                }
                 Say("app closed");
             }
             return Flush();
