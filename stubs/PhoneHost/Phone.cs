@@ -212,8 +212,9 @@ namespace PhoneHost
                         return Assembly.Load(name);
                     }
                 }
-                catch (BadImageFormatException)
+                catch (Exception ex) when (ex is BadImageFormatException || ex is IOException)
                 {
+                    // Not a .NET assembly, or one this program does not load: not the app.
                 }
             }
             throw new FileNotFoundException("No app with an AppManifest.xml beside the phone.");
