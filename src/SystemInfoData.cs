@@ -183,8 +183,8 @@ namespace SystemView
             private set
             {
                 GeoCoordinate gc = IsolatedStorageSettings.ApplicationSettings["GeoCoordinateCache"] as GeoCoordinate;
-                // This is a reference comparison, so assigning a new GeoCoordinate instance with
-                // equal values still rewrites the cache and raises the notification.
+                // GeoCoordinate compares by value, so assigning an equal coordinate neither rewrites
+                // the cache nor raises the notification.
                 if (gc != value)
                 {
                     IsolatedStorageSettings.ApplicationSettings["GeoCoordinateCache"] = value;

@@ -76,7 +76,6 @@ namespace System.Windows.Controls
 
     public class Control : FrameworkElement
     {
-        public bool IsEnabled { get; set; } = true;
     }
 
     [ContentProperty("Content")]
@@ -107,32 +106,8 @@ namespace System.Windows.Controls
         }
     }
 
-    [ContentProperty("Content")]
-    public class UserControl : Control
+    public class UserControl : ContentControl
     {
-        private UIElement content;
-
-        public UIElement Content
-        {
-            get { return content; }
-            set
-            {
-                if (content != null)
-                    RemoveChild(content);
-                content = value;
-                if (content != null)
-                    AddChild(content);
-            }
-        }
-
-        internal override IEnumerable<FrameworkElement> LogicalChildren
-        {
-            get
-            {
-                if (content is FrameworkElement)
-                    yield return (FrameworkElement)content;
-            }
-        }
     }
 
     public class Button : ContentControl

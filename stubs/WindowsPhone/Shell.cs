@@ -82,7 +82,6 @@ namespace Microsoft.Phone.Shell
     public class ApplicationBarMenuItem
     {
         public string Text { get; set; }
-        public bool IsEnabled { get; set; } = true;
         public event EventHandler Click;
 
         internal void OnClick()

@@ -22,7 +22,6 @@ namespace System.Windows
 
     public class DependencyObject
     {
-        public Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
     }
 
     public class UIElement : DependencyObject
@@ -52,8 +51,6 @@ namespace System.Windows
         internal readonly List<Binding> Bindings = new List<Binding>();
 
         public string Name { get; set; }
-        public object Tag { get; set; }
-        public double Width { get; set; }
         public DependencyObject Parent { get; internal set; }
         internal bool IsLoaded { get; private set; }
         public event RoutedEventHandler Loaded;
