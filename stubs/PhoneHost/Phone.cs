@@ -34,8 +34,9 @@ namespace PhoneHost
         /// <summary>Launches the app of the manifests beside the phone and shows its start page.</summary>
         public string Start()
         {
-            dispatcher = new Dispatcher();
-            Deployment.Current.Dispatcher = dispatcher;
+            // One UI thread a process: work posted to it before a restart still runs after it.
+            dispatcher = Deployment.Current.Dispatcher;
+            dispatcher.Terminated = null;
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(dispatcher));
             IsolatedStorageSettings.Reset();
             lock (Popup.Open)

@@ -15,7 +15,7 @@ namespace System.Windows.Threading
         private readonly AutoResetEvent posted = new AutoResetEvent(false);
 
         /// <summary>Set once an exception that the app did not handle has ended it.</summary>
-        internal Exception Terminated { get; private set; }
+        internal Exception Terminated { get; set; }
 
         public void BeginInvoke(Action a)
         {

@@ -200,7 +200,7 @@ namespace System.Windows
     public class Deployment
     {
         public static Deployment Current { get; } = new Deployment();
-        public Dispatcher Dispatcher { get; internal set; } = new Dispatcher();
+        public Dispatcher Dispatcher { get; } = new Dispatcher();
     }
 }
 

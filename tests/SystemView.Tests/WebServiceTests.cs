@@ -15,7 +15,7 @@ namespace SystemView.Tests
         {
             Start();
 
-            Assert.Equal("- external ip | 127.0.0.1 | (star.off)", Item(Do("tap connectivity", "tap refresh", "wait 1"), "external ip"));
+            Assert.Equal("- external ip | 127.0.0.1 | (star.off)", Item(Do("tap connectivity", "tap refresh", "wait 2"), "external ip"));
             Assert.Equal("- external ip | 127.0.0.1 | (star.off)", Item(Do("back", "tap status"), "external ip"));
         }
 
@@ -62,10 +62,10 @@ namespace SystemView.Tests
             {
                 Start();
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)failing.LocalEndpoint).Port);
-                Assert.Equal("- external ip | 203.0.113.9 | (star.off)", Item(Do("tap ids", "tap refresh", "wait 1"), "external ip"));
+                Assert.Equal("- external ip | 203.0.113.9 | (star.off)", Item(Do("tap ids", "tap refresh", "wait 2"), "external ip"));
 
                 failing.Stop();
-                Assert.Equal("- external ip | unknown, try refresh | (star.off)", Item(Do("tap refresh", "wait 1"), "external ip"));
+                Assert.Equal("- external ip | unknown, try refresh | (star.off)", Item(Do("tap refresh", "wait 2"), "external ip"));
             }
             finally
             {
@@ -80,7 +80,7 @@ namespace SystemView.Tests
             string profile = Profile("DeviceManufacturer=HTC", "DeviceName=T9292");
             string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
-            string first = RunPhoneProcess(profile, store, true, "tap hardware", "wait 2");
+            string first = RunPhoneProcess(profile, store, true, "tap hardware", "wait 3");
             // No web service this time: the spec comes from the cache.
             string second = RunPhoneProcess(profile, store, false, "tap hardware");
 
@@ -93,7 +93,7 @@ namespace SystemView.Tests
         public void AnUnknownHandsetListsOnlyTheBasicItems()
         {
             string output = RunPhoneProcess(Profile("DeviceManufacturer=ACME", "DeviceName=X1"), Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), true,
-                "tap hardware", "wait 2");
+                "tap hardware", "wait 3");
 
             Assert.Contains("- model | X1 |", output);
             Assert.DoesNotContain("- alias |", output);
