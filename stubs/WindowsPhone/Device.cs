@@ -90,7 +90,7 @@ namespace Microsoft.Phone.Net.NetworkInformation
     {
         public static NetworkInterfaceType NetworkInterfaceType
         {
-            get { return (NetworkInterfaceType)Enum.Parse(typeof(NetworkInterfaceType), PhoneStub.DeviceProfile.Get("NetworkType"), true); }
+            get { return PhoneStub.DeviceProfile.Has("NetworkType") ? (NetworkInterfaceType)Enum.Parse(typeof(NetworkInterfaceType), PhoneStub.DeviceProfile.Get("NetworkType"), true) : NetworkInterfaceType.None; }
         }
     }
 }

@@ -156,7 +156,7 @@ namespace Microsoft.Xna.Framework.Media
 
     /// <summary>
     /// The profile's "MediaFolder": Pictures/ and Saved Pictures/ hold picture files,
-    /// Music/Genre/Artist/Album/ holds songs, Playlists/ one file a playlist.
+    /// Music/Genre/Artist/Album/ holds songs, Playlists/ one file a playlist. Without it the library is empty.
     /// </summary>
     public sealed class MediaLibrary
     {
@@ -164,7 +164,8 @@ namespace Microsoft.Xna.Framework.Media
 
         public MediaLibrary()
         {
-            root = Path.Combine(PhoneStub.DeviceProfile.Directory, PhoneStub.DeviceProfile.Get("MediaFolder"));
+            if (PhoneStub.DeviceProfile.Has("MediaFolder"))
+                root = Path.Combine(PhoneStub.DeviceProfile.Directory, PhoneStub.DeviceProfile.Get("MediaFolder"));
         }
 
         public MediaCollection<Picture> Pictures { get { return new MediaCollection<Picture>(Files("Pictures").Select(f => new Picture(f))); } }
@@ -177,16 +178,15 @@ namespace Microsoft.Xna.Framework.Media
 
         private IEnumerable<string> Files(string folder)
         {
-            string path = Path.Combine(root, folder);
+            string path = root == null ? null : Path.Combine(root, folder);
             return Directory.Exists(path) ? Directory.GetFiles(path, "*", SearchOption.AllDirectories) : new string[0];
         }
 
         /// <summary>Distinct names at a depth of Music/Genre/Artist/Album: 1 genres, 2 artists, 3 albums.</summary>
         private MediaCollection<string> Folders(int depth)
         {
-            string music = Path.Combine(root, "Music");
             return new MediaCollection<string>(Files("Music")
-                .Select(f => Path.GetRelativePath(music, f).Split(Path.DirectorySeparatorChar))
+                .Select(f => Path.GetRelativePath(Path.Combine(root, "Music"), f).Split(Path.DirectorySeparatorChar))
                 .Where(parts => parts.Length > depth)
                 .Select(parts => depth == 2 ? parts[1] : string.Join("/", parts.Take(depth)))
                 .Distinct());

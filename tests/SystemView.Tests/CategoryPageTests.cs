@@ -53,6 +53,19 @@ namespace SystemView.Tests
         }
 
         [Fact]
+        public void AProfileWithoutMediaOrNetworkHasAnEmptyLibraryAndNoNetwork()
+        {
+            // The network type is kept by the app's process, so the phone runs as its own.
+            string output = RunPhoneProcess(Profile("MediaFolder=", "NetworkType="), Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), true,
+                "tap contents", "back", "tap connectivity", "back", "tap hardware");
+
+            string[] screens = output.Split("> ");
+            Assert.Equal("- songs | 0 | (star.off)", Item(screens[1], "songs"));
+            Assert.Equal("- connection interface | None | (star.off)", Item(screens[3], "connection interface"));
+            Assert.Equal("- model | SGH-i917 | (star.off)", Item(screens[5], "model"));
+        }
+
+        [Fact]
         public void ContentsRefreshReadsTheMediaLibraryAgain()
         {
             string media = MediaFolder();
