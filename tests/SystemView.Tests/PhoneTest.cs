@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading;
 using WebServices;
 using Xunit;
 
@@ -25,6 +26,9 @@ namespace SystemView.Tests
         static PhoneTest()
         {
             Environment.SetEnvironmentVariable("http_proxy", ProxyAddress);
+            // Each launch parks a pool thread for 5 s in the app's storage cleanup; the timers,
+            // web replies and the web stand-in must not wait for the pool to grow.
+            ThreadPool.SetMinThreads(64, 64);
         }
 
         protected PhoneTest()
