@@ -105,9 +105,6 @@ namespace SystemView
 
         public void LoadStatusData()
         {
-            // Status is filled only once and has no refresh branch, so after the first load its
-            // values change only if another category or a favourite refreshes the same named
-            // items.
             if (this.StatusItems.Count == 0)
             {
                 // Several names are shared with other categories, for example "external ip", "gps
@@ -122,6 +119,17 @@ namespace SystemView
                 this.StatusItems.Add(ItemDataSource.GetOrRefreshItemByName("location service", true));
                 this.StatusItems.Add(ItemDataSource.GetOrRefreshItemByName("gps location", true));
                 this.StatusItems.Add(ItemDataSource.GetOrRefreshItemByName("free ram", true));
+            }
+            else
+            {
+                ItemDataSource.GetOrRefreshItemByName("local time", true);
+                ItemDataSource.GetOrRefreshItemByName("boot time", true);
+                ItemDataSource.GetOrRefreshItemByName("up time", true);
+                ItemDataSource.GetOrRefreshItemByName("wifi", true);
+                ItemDataSource.GetOrRefreshItemByName("external ip", true);
+                ItemDataSource.GetOrRefreshItemByName("location service", true);
+                ItemDataSource.GetOrRefreshItemByName("gps location", true);
+                ItemDataSource.GetOrRefreshItemByName("free ram", true);
             }
         }
 

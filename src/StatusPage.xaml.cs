@@ -29,8 +29,6 @@ namespace SystemView
 
         private void StatusPage_Loaded(object sender, RoutedEventArgs e)
         {
-            // Status fills its list once (LoadStatusData has no refresh branch), so this page has
-            // no refresh button.
             App.ViewModel.LoadStatusData();
             checkProgressBarStatus_Handler(); // Display ProgressBar
         }

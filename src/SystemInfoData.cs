@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows;
@@ -514,9 +515,11 @@ namespace SystemView
             {
                 try
                 {
-                    var store = IsolatedStorageFile.GetUserStoreForApplication();
-                    long available = store.AvailableFreeSpace;
-                    return formatSize(available);
+                    using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                    {
+                        long available = store.AvailableFreeSpace;
+                        return formatSize(available);
+                    }
                 } catch (Exception e)
                 {
                     return e.ToString();
@@ -770,7 +773,7 @@ namespace SystemView
         {
             get
             {
-                return CultureInfo.CurrentUICulture.DisplayName;
+                return CultureInfo.CurrentCulture.DisplayName;
                 
             }
         }
@@ -984,13 +987,14 @@ namespace SystemView
             {
                 try
                 {
-                    // If Stop throws, the watcher is disposed but the reference is kept. A later
-                    // Start would then act on a disposed instance.
+                    // If Stop throws, the watcher is disposed and dropped, so a later Start makes
+                    // a new one.
                     this.watcher.Stop();
                 } 
                 catch
                 {
                     this.watcher.Dispose();
+                    this.watcher = null;
                 }
             }
             if (this.locationDataEnabled)
@@ -1095,9 +1099,11 @@ namespace SystemView
                 {
                     // ev.Result throws when the request failed, and that failure is what sends
                     // control into the fallback branch.
-                    StreamReader textReader = new StreamReader(ev.Result);
-                    string ip = textReader.ReadToEnd();
-                    this.ExternalIP = ip;
+                    using (StreamReader textReader = new StreamReader(ev.Result))
+                    {
+                        string ip = textReader.ReadToEnd();
+                        this.ExternalIP = ip;
+                    }
                 }
                 catch
                 {
@@ -1122,7 +1128,11 @@ namespace SystemView
             // A reading is started only if there is no sensor yet, or the existing one is neither
             // starting nor ready.
             if (this.accelerometer == null || (this.accelerometer.State != SensorState.Initializing && this.accelerometer.State != SensorState.Ready))
+            {
+                // A stopped or failed sensor is dropped, so a new one is made and started.
+                this.accelerometer = null;
                 ThreadPool.QueueUserWorkItem(new WaitCallback(doUpdateAccelerometerState));
+            }
         }
         private void doUpdateAccelerometerState(object state)
         {
@@ -1180,9 +1190,9 @@ namespace SystemView
                     {
                         using (var file = new IsolatedStorageFileStream("Hardware.data", FileMode.Open, store))
                         {
-                            // Only SerializationException from a corrupt cache is caught here. Any
-                            // other failure is swallowed by the outer catch, which leaves the
-                            // empty HardWareSpec and no web lookup.
+                            // Malformed XML in the cache is read as no cache: the spec is looked up
+                            // again. Any other failure is swallowed by the outer catch, which
+                            // leaves the empty HardWareSpec and no web lookup.
                             XmlSerializer serializer;Type oType;
 
                             oType = typeof(HardWareSpec);
@@ -1195,6 +1205,10 @@ namespace SystemView
                             }
                             catch (SerializationException)
                             {
+                            }
+                            catch (InvalidOperationException)
+                            {
+                                this.StartLookUpHardwareInfoFromWebService();
                             }
                         }
 
@@ -1255,9 +1269,12 @@ namespace SystemView
                 {
                     // The service wraps the spec XML as escaped text inside a <string> element. It
                     // is unescaped here and then deserialized.
-                    XmlReader reader = XmlReader.Create(ev.Result);
-                    reader.ReadToFollowing("string");
-                    string docString = reader.ReadInnerXml().Replace("&lt;", "<").Replace("&gt;", ">");
+                    string docString;
+                    using (XmlReader reader = XmlReader.Create(ev.Result))
+                    {
+                        reader.ReadToFollowing("string");
+                        docString = reader.ReadInnerXml().Replace("&lt;", "<").Replace("&gt;", ">");
+                    }
                     StringReader textReader = new StringReader(docString);
                     HardWareSpec hw = (HardWareSpec)serializer.Deserialize(textReader);
                     // The stored spec is replaced, and the cache rewritten, only when SpecVersion
@@ -1275,9 +1292,12 @@ namespace SystemView
                 catch (InvalidOperationException)
                 { 
                 }
+                catch (TargetInvocationException)
+                {
+                    // The request failed, for example with no network.
+                }
 
-                // This is reached for success and for the two caught exception types. Any other
-                // exception would skip it and leave the busy count raised.
+                // This is reached for success and for the caught exception types.
                 this.ActiveItemsDown();
                 
             };
@@ -1411,6 +1431,12 @@ namespace SystemView
                 {
                 }
                 catch (InvalidOperationException)
+                {
+                }
+                catch (TargetInvocationException)
+                {
+                }
+                catch (IndexOutOfRangeException)
                 {
                 }
 

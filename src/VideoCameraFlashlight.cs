@@ -58,6 +58,7 @@ namespace SystemView
             {
                 this.disposeMethod.Invoke(this.videoCamera, this.emptyParameters);
                 this.mainPanel.Children.Remove(this.cameraVisualizerUIElement);
+                Interlocked.Exchange(ref this.initializing, 0);
                 Interlocked.Exchange(ref this.initialized, 0);
                 this.lighton = false;
                 this.mediaExtendedAssembly = null;
@@ -118,9 +119,10 @@ namespace SystemView
                 }
                 catch (Exception exception)
                 {
-                    // On any failure both flags go back to 0, so a later call starts again from
-                    // scratch.
+                    // On any failure the camera is released and both flags go back to 0, so a
+                    // later call starts again from scratch.
                     this.LogException(exception, " in VC init.");
+                    this.DisposeFlash();
                     Interlocked.Exchange(ref this.initializing, 0);
                     Interlocked.Exchange(ref this.initialized, 0);
                     return false;

@@ -1,5 +1,7 @@
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading;
+using System.Windows.Controls;
 using Microsoft.Phone.Shell;
 using Xunit;
 
@@ -26,6 +28,19 @@ namespace SystemView.Tests
             Assert.Equal("- flashlight | Off | [ ] light | (star.off)", Item(Do("tap light"), "flashlight"));
             Assert.Equal("Off", IsolatedStorageSettings.ApplicationSettings["FlashlightStatus"]);
             Assert.Equal(IdleDetectionMode.Enabled, PhoneApplicationService.Current.UserIdleDetectionMode);
+        }
+
+        [Fact]
+        public void AFlashlightDisposedWhileItsCameraStartsCanBeStartedAgain()
+        {
+            var flashlight = new VideoCameraFlashlight(new Grid());
+            flashlight.Initialize();
+            flashlight.DisposeFlash();
+
+            flashlight.Initialize();
+            Thread.Sleep(1000);
+            flashlight.TurnOn();
+            Assert.True(flashlight.IsLightOn());
         }
 
         [Fact]

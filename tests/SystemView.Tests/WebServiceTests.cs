@@ -90,6 +90,17 @@ namespace SystemView.Tests
         }
 
         [Fact]
+        public void WithoutANetworkTheFailedSpecAndAddressLookupsClearTheBusyBar()
+        {
+            string output = RunPhoneProcess(Profile(), Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), false,
+                "tap OK", "wait 1", "tap settings", "tap Allow", "back", "tap location", "wait 3", "show");
+            string screen = output.Substring(output.LastIndexOf("== /", StringComparison.Ordinal));
+
+            Assert.Contains("- approx address | unknown |", screen);
+            Assert.DoesNotContain("(busy)", screen);
+        }
+
+        [Fact]
         public void AnUnknownHandsetListsOnlyTheBasicItems()
         {
             string output = RunPhoneProcess(Profile("DeviceManufacturer=ACME", "DeviceName=X1"), Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), true,
