@@ -1270,7 +1270,8 @@ namespace SystemView
                     // The service wraps the spec XML as escaped text inside a <string> element. It
                     // is unescaped here and then deserialized.
                     string docString;
-                    using (XmlReader reader = XmlReader.Create(ev.Result))
+                    using (Stream result = ev.Result)
+                    using (XmlReader reader = XmlReader.Create(result))
                     {
                         reader.ReadToFollowing("string");
                         docString = reader.ReadInnerXml().Replace("&lt;", "<").Replace("&gt;", ">");
